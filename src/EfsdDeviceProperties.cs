@@ -1,5 +1,5 @@
 using System;
-using WelmeniaJalnerioSdkLibAdaptor;
+using static RalteDor.WelmeniaJalnerioSdkLibAdaptor;
 
 namespace RalteDor
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
-using WelmeniaJalnerioSdkLibAdaptor;
+using static RalteDor.WelmeniaJalnerioSdkLibAdaptor;
 
 namespace RalteDor
 {
