@@ -448,6 +448,12 @@ namespace RalteDor
                 error = WelmeniaJalnerioSdkLibAdaptor.InterfaceWheelCommandGet(pDeviceWheel, ref WheelCommandInterface);
             }
 
+            if (IntPtr.Zero == TransducerInterface)
+            {
+                TransducerInterface = new IntPtr();
+                error = WelmeniaJalnerioSdkLibAdaptor.InterfaceTransducerGet(pDeviceWheel, ref TransducerInterface);
+            }
+
         }
 
         /// <summary>
