@@ -14,6 +14,7 @@
  * StubLastCommand would report is also printed to stderr.
  */
 #include <stdarg.h>
+#include <stddef.h>
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
@@ -661,26 +662,26 @@ EXPORT BOOL1 DeviceNameGet(void *deviceObject, WCHAR16 **name)
     return 1;
 }
 
-EXPORT BOOL1 DeviceBaseTypeGet(void *deviceObject, int16_t *value)
+/* Reports one stored 16-bit value of a known device. */
+static BOOL1 shortGet(void *deviceObject, int16_t *value, size_t offset)
 {
     DEVICE *d = resolve(deviceObject);
     if (d == NULL || value == NULL)
     {
         return 0;
     }
-    *value = d->baseType;
+    *value = *(const int16_t *)((const char *)d + offset);
     return 1;
+}
+
+EXPORT BOOL1 DeviceBaseTypeGet(void *deviceObject, int16_t *value)
+{
+    return shortGet(deviceObject, value, offsetof(DEVICE, baseType));
 }
 
 EXPORT BOOL1 DeviceWheelTypeGet(void *deviceObject, int16_t *value)
 {
-    DEVICE *d = resolve(deviceObject);
-    if (d == NULL || value == NULL)
-    {
-        return 0;
-    }
-    *value = d->wheelType;
-    return 1;
+    return shortGet(deviceObject, value, offsetof(DEVICE, wheelType));
 }
 
 EXPORT BOOL1 DeviceWheelRimTypeGet(void *deviceObject, int16_t *rimType, int32_t *moduleType)
@@ -706,13 +707,7 @@ EXPORT void DeviceWheelRimAngleGet(const WCHAR16 *name, int32_t *angle)
 
 EXPORT BOOL1 DeviceWheelPedalTypeGet(void *deviceObject, int16_t *value)
 {
-    DEVICE *d = resolve(deviceObject);
-    if (d == NULL || value == NULL)
-    {
-        return 0;
-    }
-    *value = d->pedalType;
-    return 1;
+    return shortGet(deviceObject, value, offsetof(DEVICE, pedalType));
 }
 
 EXPORT BOOL1 DevicePedalTypeGet(void *deviceObject, int16_t *value)
@@ -722,13 +717,7 @@ EXPORT BOOL1 DevicePedalTypeGet(void *deviceObject, int16_t *value)
 
 EXPORT BOOL1 DeviceWheelShifterTypeGet(void *deviceObject, int16_t *value)
 {
-    DEVICE *d = resolve(deviceObject);
-    if (d == NULL || value == NULL)
-    {
-        return 0;
-    }
-    *value = d->shifterState;
-    return 1;
+    return shortGet(deviceObject, value, offsetof(DEVICE, shifterState));
 }
 
 EXPORT BOOL1 DeviceWheelApmGet(void *deviceObject, BOOL4 *connected)
@@ -1377,57 +1366,49 @@ static int32_t percentColor(int32_t red, int32_t green, int32_t blue)
     return ((red * 255 / 100) << 16) | ((green * 255 / 100) << 8) | (blue * 255 / 100);
 }
 
-EXPORT BOOL1 RevLedSetColor1(void *revInterface, int32_t index, int32_t red, int32_t green, int32_t blue)
+/* Applies one per-LED edit (KEEP leaves a field as it is) and records the LED as it then is; a
+   NULL led, an LED that does not exist, is refused. */
+#define KEEP (-1)
+static BOOL1 ledEdit(DEVICE *d, LED *led, const char *call, int32_t index, int32_t on, int32_t color,
+                     int32_t brightness)
 {
-    DEVICE *d;
-    LED *led = revPending(revInterface, index, &d);
     if (led == NULL)
     {
         return 0;
     }
-    led->color = percentColor(red, green, blue);
-    record(d, "RevLedSetColor1", "%d, 0x%06X", index, led->color);
+    led->on = (on == KEEP) ? led->on : on;
+    led->color = (color == KEEP) ? led->color : color;
+    led->brightness = (brightness == KEEP) ? led->brightness : brightness;
+    record(d, call, "%d, on %d, 0x%06X, %d", index, led->on, led->color, led->brightness);
     return 1;
+}
+
+EXPORT BOOL1 RevLedSetColor1(void *revInterface, int32_t index, int32_t red, int32_t green, int32_t blue)
+{
+    DEVICE *d;
+    LED *led = revPending(revInterface, index, &d);
+    return ledEdit(d, led, "RevLedSetColor1", index, KEEP, percentColor(red, green, blue), KEEP);
 }
 
 EXPORT BOOL1 RevLedSetColor2(void *revInterface, int32_t index, int32_t color, int32_t brightness)
 {
     DEVICE *d;
     LED *led = revPending(revInterface, index, &d);
-    if (led == NULL)
-    {
-        return 0;
-    }
-    led->color = color;
-    led->brightness = brightness;
-    record(d, "RevLedSetColor2", "%d, 0x%06X, %d", index, color, brightness);
-    return 1;
+    return ledEdit(d, led, "RevLedSetColor2", index, KEEP, color, brightness);
 }
 
 EXPORT BOOL1 RevLedSetOn(void *revInterface, int32_t index)
 {
     DEVICE *d;
     LED *led = revPending(revInterface, index, &d);
-    if (led == NULL)
-    {
-        return 0;
-    }
-    led->on = 1;
-    record(d, "RevLedSetOn", "%d", index);
-    return 1;
+    return ledEdit(d, led, "RevLedSetOn", index, 1, KEEP, KEEP);
 }
 
 EXPORT BOOL1 RevLedSetOff(void *revInterface, int32_t index)
 {
     DEVICE *d;
     LED *led = revPending(revInterface, index, &d);
-    if (led == NULL)
-    {
-        return 0;
-    }
-    led->on = 0;
-    record(d, "RevLedSetOff", "%d", index);
-    return 1;
+    return ledEdit(d, led, "RevLedSetOff", index, 0, KEEP, KEEP);
 }
 
 EXPORT BOOL4 RevLedSubmitToDevice(void *revInterface)
@@ -1535,66 +1516,35 @@ EXPORT BOOL1 LedButtonSetOn(void *buttonInterface, int32_t index)
 {
     DEVICE *d;
     LED *led = buttonLed(buttonInterface, index, &d);
-    if (led == NULL)
-    {
-        return 0;
-    }
-    led->on = 1;
-    record(d, "LedButtonSetOn", "%d", index);
-    return 1;
+    return ledEdit(d, led, "LedButtonSetOn", index, 1, KEEP, KEEP);
 }
 
 EXPORT BOOL1 LedButtonSetOff(void *buttonInterface, int32_t index)
 {
     DEVICE *d;
     LED *led = buttonLed(buttonInterface, index, &d);
-    if (led == NULL)
-    {
-        return 0;
-    }
-    led->on = 0;
-    record(d, "LedButtonSetOff", "%d", index);
-    return 1;
+    return ledEdit(d, led, "LedButtonSetOff", index, 0, KEEP, KEEP);
 }
 
 EXPORT BOOL1 LedButtonSetColor1(void *buttonInterface, int32_t index, int32_t red, int32_t green, int32_t blue)
 {
     DEVICE *d;
     LED *led = buttonLed(buttonInterface, index, &d);
-    if (led == NULL)
-    {
-        return 0;
-    }
-    led->color = percentColor(red, green, blue);
-    record(d, "LedButtonSetColor1", "%d, 0x%06X", index, led->color);
-    return 1;
+    return ledEdit(d, led, "LedButtonSetColor1", index, KEEP, percentColor(red, green, blue), KEEP);
 }
 
 EXPORT BOOL1 LedButtonSetColor2(void *buttonInterface, int32_t index, int32_t color, int32_t brightness)
 {
     DEVICE *d;
     LED *led = buttonLed(buttonInterface, index, &d);
-    if (led == NULL)
-    {
-        return 0;
-    }
-    led->color = color;
-    led->brightness = brightness;
-    record(d, "LedButtonSetColor2", "%d, 0x%06X, %d", index, color, brightness);
-    return 1;
+    return ledEdit(d, led, "LedButtonSetColor2", index, KEEP, color, brightness);
 }
 
 EXPORT BOOL1 LedButtonSetBrightness(void *buttonInterface, int32_t index, int32_t brightness)
 {
     DEVICE *d;
     LED *led = buttonLed(buttonInterface, index, &d);
-    if (led == NULL)
-    {
-        return 0;
-    }
-    led->brightness = brightness;
-    record(d, "LedButtonSetBrightness", "%d, %d", index, brightness);
-    return 1;
+    return ledEdit(d, led, "LedButtonSetBrightness", index, KEEP, KEEP, brightness);
 }
 
 /* Saves the live colours (colours set), the live brightness (brightness set) or, with neither,

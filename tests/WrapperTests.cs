@@ -100,9 +100,9 @@ namespace RalteDor.Tests
             buttons.DeviceWheelSet(Wheel);
             Assert.Equal(12, buttons.Count());
             Assert.True(buttons.SetColor1(11, 100, 0, 0));
-            Assert.Equal("LedButtonSetColor1(FSDeviceWHEELDD20, 11, 0xFF0000)", Stub.LastCommand);
+            Assert.Equal("LedButtonSetColor1(FSDeviceWHEELDD20, 11, on 0, 0xFF0000, 100)", Stub.LastCommand);
             Assert.True(buttons.SetColor2(0, FS_LED_COLOR.ORANGE, 40));
-            Assert.Equal("LedButtonSetColor2(FSDeviceWHEELDD20, 0, 0xFF3700, 40)", Stub.LastCommand);
+            Assert.Equal("LedButtonSetColor2(FSDeviceWHEELDD20, 0, on 0, 0xFF3700, 40)", Stub.LastCommand);
             Assert.True(buttons.SetOn(0));
             Assert.True(buttons.SetOff(0));
             Assert.True(buttons.SetBrightness(0, 70));
