@@ -71,14 +71,21 @@ namespace RalteDor
                 device.DeviceObject = IntPtr.Zero;
             }
 
-            // The per-type counts and active devices are left unchanged here.
+            // The per-type counts and active devices are cleared with the list.
+            m_CountWheel = 0;
+            m_CountPedal = 0;
+            m_CountShifter = 0;
+            m_CountHandbrake = 0;
+            m_ActiveDeviceWheel = null;
+            m_ActiveDevicePedal = null;
+            m_ActiveDeviceShifter = null;
+            m_ActiveDeviceHandbrake = null;
             m_DeviceControlList.Clear();
         }
 
         /// <summary>
         /// Wheels and pedals are added only if Create succeeds. Shifters and handbrakes are always
-        /// added, yet the method still returns false for them because retValue is never set on that
-        /// path.
+        /// added, and the method returns true for them.
         /// </summary>
         public bool Add(IntPtr DeviceObject, string Name, EfsdDevice.TYPE Type)
         {
@@ -136,6 +143,7 @@ namespace RalteDor
                 device.DeviceObject = DeviceObject;
                 device.Name = Name;
                 device.Type = Type;
+                retValue = true;
                 m_CountShifter++;
                 lock (m_Lock)
                 {
@@ -153,6 +161,7 @@ namespace RalteDor
                 device.DeviceObject = DeviceObject;
                 device.Name = Name;
                 device.Type = Type;
+                retValue = true;
                 m_CountHandbrake++;
                 lock (m_Lock)
                 {

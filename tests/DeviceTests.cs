@@ -38,13 +38,21 @@ namespace RalteDor.Tests
             Assert.Equal(0, m_Devices.Count);
             Assert.Equal(IntPtr.Zero, pedal.DeviceObject);
             Assert.Equal(IntPtr.Zero, pedal.RumblePedalViaUsbInterface);
+
+            // A restart hands out the freshly arrived devices, not the released ones.
+            Assert.True(m_Devices.Initialize(m_CbDeviceArrived, m_CbDeviceRemoved));
+            DeviceExistingDetect();
+            Assert.NotSame(second, Wheel);
+            Assert.NotEqual(IntPtr.Zero, Wheel.DeviceObject);
+            Assert.NotSame(pedal, Pedal);
+            Assert.Equal(1, m_Devices.CountWheel());
         }
 
         [Fact]
         public void CollectionRulesForAddAndRemove()
         {
-            // Shifters and handbrakes are listed, yet Add reports false for them.
-            Assert.False(m_Devices.Add(new IntPtr(1), "Shifter", EfsdDevice.TYPE.SHIFTER));
+            // Shifters and handbrakes are listed, and Add reports true for them.
+            Assert.True(m_Devices.Add(new IntPtr(1), "Shifter", EfsdDevice.TYPE.SHIFTER));
             Assert.NotNull(m_Devices.DeviceGet("Shifter"));
             // A wheel whose Create fails is not listed.
             Assert.False(m_Devices.Add(IntPtr.Zero, "Ghost", EfsdDevice.TYPE.WHEEL));

@@ -47,8 +47,8 @@ namespace RalteDor.Tests
     {
         protected EfsdDeviceCollection m_Devices = new EfsdDeviceCollection();
         protected List<string> m_Removed = new List<string>();
-        private CallbackDeviceArrived m_CbDeviceArrived;
-        private CallbackDeviceRemoved m_CbDeviceRemoved;
+        protected CallbackDeviceArrived m_CbDeviceArrived;
+        protected CallbackDeviceRemoved m_CbDeviceRemoved;
 
         protected DeviceTestBase()
         {
