@@ -663,7 +663,6 @@ namespace RalteDor
         public static extern bool DeviceNameGet(IntPtr DeviceObject, [MarshalAs(UnmanagedType.LPWStr)] ref string DeviceName);
 
         [DllImport(ENDORJALNERIOLIBADAPTOR, CallingConvention = CallingConvention.Cdecl)]
-        [return: MarshalAsAttribute(UnmanagedType.I1)]
         public static extern int DeviceWheelCount();
 
         [DllImport(ENDORJALNERIOLIBADAPTOR, CallingConvention = CallingConvention.Cdecl)]

@@ -634,6 +634,16 @@ EXPORT BOOL1 DeviceEnumerate(int32_t index, void **deviceObject)
     return 0;
 }
 
+EXPORT int32_t DeviceWheelCount(void)
+{
+    int32_t count = 0;
+    for (int i = 0; i < MAX_DEVICES; i++)
+    {
+        count += g_devices[i].used && g_devices[i].deviceType == DEVICE_WHEEL;
+    }
+    return count;
+}
+
 EXPORT BOOL1 DeviceWheelGet(const WCHAR16 *name, void **deviceObject)
 {
     DEVICE *d = deviceByName(name);

@@ -19,6 +19,7 @@ namespace RalteDor.Tests
             EfsdDeviceWheel second = WheelConnect(DEVICE_NAME.WHEEL_CSL_NAME, WHEEL_TYPE.CSLE, BASE_TYPE.CSLE_1_1, STEERINGWHEEL_TYPE.CSLRP1X);
             Assert.Equal(5, m_Devices.Count);
             Assert.Equal(2, m_Devices.CountWheel());
+            Assert.Equal(2, DeviceWheelCount());
             Assert.Equal(DEVICE_NAME.SHIFTER_NAME, m_Devices.ActiveShifterGet().Name);
             Assert.Equal(DEVICE_NAME.HANDBRAKE_NAME, m_Devices.ActiveHandbrakeGet().Name);
             Assert.Equal(DEVICE_NAME.WHEEL_DD_NAME, Wheel.Name);
