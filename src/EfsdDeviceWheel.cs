@@ -467,6 +467,11 @@ namespace RalteDor
                 WelmeniaJalnerioSdkLibAdaptor.InterfaceDestroy(WelmeniaJalnerioSdkLibAdaptor.INTERFACE_TYPE.INTERFACETYPE_FORCE_FEEDBACK, ForceFeedbackInterface);
                 ForceFeedbackInterface = IntPtr.Zero;
             }
+            if (IntPtr.Zero != FullForceInterface)
+            {
+                WelmeniaJalnerioSdkLibAdaptor.InterfaceDestroy(WelmeniaJalnerioSdkLibAdaptor.INTERFACE_TYPE.INTERFACETYPE_FULL_FORCE, FullForceInterface);
+                FullForceInterface = IntPtr.Zero;
+            }
 
             if (IntPtr.Zero != RumbleWheelInterface)
             {
@@ -497,6 +502,11 @@ namespace RalteDor
             {
                 WelmeniaJalnerioSdkLibAdaptor.InterfaceDestroy(WelmeniaJalnerioSdkLibAdaptor.INTERFACE_TYPE.INTERFACETYPE_LED_REVS_STEERING_WHEEL, LedRevsInterface);
                 LedRevsInterface = IntPtr.Zero;
+            }
+            if (IntPtr.Zero != LedRevsBaseInterface)
+            {
+                WelmeniaJalnerioSdkLibAdaptor.InterfaceDestroy(WelmeniaJalnerioSdkLibAdaptor.INTERFACE_TYPE.INTERFACETYPE_LED_REVS_WHEEL_BASE, LedRevsBaseInterface);
+                LedRevsBaseInterface = IntPtr.Zero;
             }
             if (IntPtr.Zero != LedFlagInterface)
             {

@@ -90,6 +90,7 @@ namespace RalteDor.Tests
 
             w.Destroy();
             Assert.Equal(IntPtr.Zero, w.ForceFeedbackInterface);
+            Assert.Equal(IntPtr.Zero, w.FullForceInterface);
             Assert.Equal(IntPtr.Zero, w.TuningMenuInterface);
             Assert.Equal(IntPtr.Zero, w.WheelCommandInterface);
 
@@ -180,6 +181,8 @@ namespace RalteDor.Tests
             EfsdDeviceWheel csle = (EfsdDeviceWheel)m_Devices.DeviceGet("W1");
             Assert.True(csle.Properties.IsRevLedBaseSupported);
             Assert.NotEqual(IntPtr.Zero, csle.LedRevsBaseInterface);
+            csle.Destroy();
+            Assert.Equal(IntPtr.Zero, csle.LedRevsBaseInterface);
             Assert.True(WheelConnect("W5", WHEEL_TYPE.CSLEPS4, BASE_TYPE.CSLEPS4, STEERINGWHEEL_TYPE.CSLRP1PS4).Properties.IsRevLedBaseSupported);
             Assert.False(Wheel.Properties.IsRevLedBaseSupported);
 
