@@ -5,8 +5,8 @@ using static RalteDor.WelmeniaJalnerioSdkLibAdaptor;
 namespace RalteDor
 {
     /// <summary>
-    /// Holds one native buffer each for the envelope, condition and effect structs plus a 4-byte
-    /// effect handle; the Create methods overwrite these buffers in place.
+    /// Holds one native buffer each for the envelope, condition and effect structs plus one for
+    /// the effect handle; the Create methods overwrite these buffers in place.
     /// </summary>
     public class EfsdForceFeedbackEffect
     {
@@ -29,8 +29,8 @@ namespace RalteDor
             m_IntPtrEnvelope = Marshal.AllocHGlobal(Size);
             Size = Marshal.SizeOf(typeof(FFB_EFFECT));
             m_IntPtrEffectInfo = Marshal.AllocHGlobal(Size);
-            // Four bytes suits a 32-bit handle value.
-            m_IntPtrEffectHandle = Marshal.AllocHGlobal(4);
+            // Sized for a handle as the library gives it out.
+            m_IntPtrEffectHandle = Marshal.AllocHGlobal(IntPtr.Size);
             return true;
         }
 
@@ -130,8 +130,8 @@ namespace RalteDor
 
         public IntPtr EffectHandle
         {
-            get { return m_IntPtrEffectHandle; }
-            set { m_IntPtrEffectHandle = value; }
+            get { return Marshal.ReadIntPtr(m_IntPtrEffectHandle); }
+            set { Marshal.WriteIntPtr(m_IntPtrEffectHandle, value); }
         }
     }
 }

@@ -152,13 +152,15 @@ namespace RalteDor.Tests
             uint status = 0;
             Assert.Equal(ERROR.SUCCESS, ffb.EffectDownload(FFB_EFFECT_TYPE.SPRING, info, DL_FLAG.ALLPARAMS | DL_FLAG.START, ref handle));
             Assert.Equal("EffectForceFeedbackDownload(FSDeviceWHEELDD20, 7, duration 1000, gain 8000, flag 0x100003FF)", Stub.LastCommand);
+            // The effect keeps the downloaded handle, and Uninitialize frees only its own buffers.
+            effect.EffectHandle = handle;
             Assert.Equal(ERROR.SUCCESS, ffb.EffectStatus(handle, ref status));
             Assert.Equal(FFB_EFFECT_STATUS.PLAYING, status);
             Assert.Equal(ERROR.SUCCESS, ffb.EffectStop(handle));
             Assert.Equal(ERROR.SUCCESS, ffb.EffectStatus(handle, ref status));
             Assert.Equal(FFB_EFFECT_STATUS.STOPPED, status);
             Assert.Equal(ERROR.SUCCESS, ffb.EffectStart(handle));
-            Assert.Equal(ERROR.SUCCESS, ffb.EffectDestroy(handle));
+            Assert.Equal(ERROR.SUCCESS, ffb.EffectDestroy(effect.EffectHandle));
             effect.Uninitialize();
         }
 
