@@ -62,8 +62,8 @@ namespace RalteDor
                 return false;
             }
 
-            // Only the middle character is made uppercase, and showDot is not used.
-            string tmpString = Value0.ToString() + Value1.ToString().ToUpper() + Value2.ToString();
+            // All three characters are made uppercase; showDot is not used.
+            string tmpString = Value0.ToString().ToUpper() + Value1.ToString().ToUpper() + Value2.ToString().ToUpper();
             if (Led7SegmentStringSet(tmpString) == false)
             {
                 return false;

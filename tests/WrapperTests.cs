@@ -126,11 +126,11 @@ namespace RalteDor.Tests
             display.DeviceWheelSet(Wheel);
             Assert.True(display.NumberSet(42, 500, 2));
             Assert.Equal("Led7SegmentDisplayStart(FSDeviceWHEELDD20, \" 42\", 500, 2)", Stub.LastCommand);
-            // Only the middle character is made uppercase.
+            // Each character is made uppercase.
             Assert.True(display.AlphaSet('n', 'e', 'u', false, 0, 1));
-            Assert.Equal("Led7SegmentDisplayStart(FSDeviceWHEELDD20, \"nEu\", 0, 1)", Stub.LastCommand);
+            Assert.Equal("Led7SegmentDisplayStart(FSDeviceWHEELDD20, \"NEU\", 0, 1)", Stub.LastCommand);
             Assert.True(display.Clear(1));
-            Assert.Equal("Led7SegmentDisplayStart(FSDeviceWHEELDD20, \"n u\", 0, 3)", Stub.LastCommand);
+            Assert.Equal("Led7SegmentDisplayStart(FSDeviceWHEELDD20, \"N U\", 0, 3)", Stub.LastCommand);
             Assert.True(display.Clear());
             Assert.Equal("Led7SegmentDisplayStart(FSDeviceWHEELDD20, \"   \", 0, 3)", Stub.LastCommand);
             display.Stop();
