@@ -333,12 +333,12 @@ namespace RalteDor
         public bool LedButtonsRevLedModeGet()
         {
             if ((null == m_DeviceWheel) ||
-                (IntPtr.Zero == m_DeviceWheel.LedRevsInterface))
+                (IntPtr.Zero == m_DeviceWheel.LedButtonInterface))
             {
                 return false;
             }
 
-            return LedButtonIsRevLedModeEnabled(m_DeviceWheel.WheelCommandInterface);
+            return LedButtonIsRevLedModeEnabled(m_DeviceWheel.LedButtonInterface);
         }
 
         public float MaxTorqueGet()
