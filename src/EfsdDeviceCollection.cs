@@ -100,11 +100,10 @@ namespace RalteDor
                 retValue = device.Create(false);
                 if (true == retValue)
                 {
-                    // The count goes up outside the lock, while the list and the active device are
-                    // updated inside it.
-                    m_CountWheel++;
+                    // The count, the list and the active device are updated inside the lock.
                     lock (m_Lock)
                     {
+                        m_CountWheel++;
                         m_DeviceControlList.Add(device);
 
                         // The first device of each type becomes active; later ones do not replace
@@ -125,9 +124,9 @@ namespace RalteDor
                 retValue = device.Create();
                 if (true == retValue)
                 {
-                    m_CountPedal++;
                     lock (m_Lock)
                     {
+                        m_CountPedal++;
                         m_DeviceControlList.Add(device);
 
                         if (m_ActiveDevicePedal == null)
@@ -144,9 +143,9 @@ namespace RalteDor
                 device.Name = Name;
                 device.Type = Type;
                 retValue = true;
-                m_CountShifter++;
                 lock (m_Lock)
                 {
+                    m_CountShifter++;
                     m_DeviceControlList.Add(device);
 
                     if (m_ActiveDeviceShifter == null)
@@ -162,9 +161,9 @@ namespace RalteDor
                 device.Name = Name;
                 device.Type = Type;
                 retValue = true;
-                m_CountHandbrake++;
                 lock (m_Lock)
                 {
+                    m_CountHandbrake++;
                     m_DeviceControlList.Add(device);
 
                     if (m_ActiveDeviceHandbrake == null)
@@ -185,86 +184,89 @@ namespace RalteDor
         {
             bool retValue = false;
             EfsdDevice.TYPE removeType = EfsdDevice.TYPE.WHEEL;
-            // The loop must break right after the removal, because changing an
-            // ObservableCollection while iterating over it throws on the next step.
-            foreach (EfsdDevice device in m_DeviceControlList)
+            lock (m_Lock)
             {
-                if (Name == device.Name)
+                // The loop must break right after the removal, because changing an
+                // ObservableCollection while iterating over it throws on the next step.
+                foreach (EfsdDevice device in m_DeviceControlList)
                 {
-                    retValue = true;
-                    removeType = device.Type;
-                    // The native object is not released here; Release is a separate call.
-                    m_DeviceControlList.Remove(device);
+                    if (Name == device.Name)
+                    {
+                        retValue = true;
+                        removeType = device.Type;
+                        // The native object is not released here; Release is a separate call.
+                        m_DeviceControlList.Remove(device);
 
-                    if (EfsdDevice.TYPE.WHEEL == removeType)
-                    {
-                        m_CountWheel--;
-                        // This assumes an active device of the removed type exists. Since the
-                        // first device added always becomes active, one is set whenever any device
-                        // of that type is in the list.
-                        if (Name == m_ActiveDeviceWheel.Name)
+                        if (EfsdDevice.TYPE.WHEEL == removeType)
                         {
-                            m_ActiveDeviceWheel = null;
-                            for (int i = 0; i < m_DeviceControlList.Count; i++)
+                            m_CountWheel--;
+                            // This assumes an active device of the removed type exists. Since the
+                            // first device added always becomes active, one is set whenever any device
+                            // of that type is in the list.
+                            if (Name == m_ActiveDeviceWheel.Name)
                             {
-                                if (EfsdDevice.TYPE.WHEEL == m_DeviceControlList[i].Type)
+                                m_ActiveDeviceWheel = null;
+                                for (int i = 0; i < m_DeviceControlList.Count; i++)
                                 {
-                                    m_ActiveDeviceWheel = (EfsdDeviceWheel)m_DeviceControlList[i];
-                                    break;
+                                    if (EfsdDevice.TYPE.WHEEL == m_DeviceControlList[i].Type)
+                                    {
+                                        m_ActiveDeviceWheel = (EfsdDeviceWheel)m_DeviceControlList[i];
+                                        break;
+                                    }
                                 }
                             }
                         }
-                    }
-                    if (EfsdDevice.TYPE.PEDAL == removeType)
-                    {
-                        m_CountPedal--;
-                        if (Name == m_ActiveDevicePedal.Name)
+                        if (EfsdDevice.TYPE.PEDAL == removeType)
                         {
-                            m_ActiveDevicePedal = null;
-                            for (int i = 0; i < m_DeviceControlList.Count; i++)
+                            m_CountPedal--;
+                            if (Name == m_ActiveDevicePedal.Name)
                             {
-                                if (EfsdDevice.TYPE.PEDAL == m_DeviceControlList[i].Type)
+                                m_ActiveDevicePedal = null;
+                                for (int i = 0; i < m_DeviceControlList.Count; i++)
                                 {
-                                    m_ActiveDevicePedal = (EfsdDevicePedal)m_DeviceControlList[i];
-                                    break;
+                                    if (EfsdDevice.TYPE.PEDAL == m_DeviceControlList[i].Type)
+                                    {
+                                        m_ActiveDevicePedal = (EfsdDevicePedal)m_DeviceControlList[i];
+                                        break;
+                                    }
                                 }
                             }
                         }
-                    }
-                    if (EfsdDevice.TYPE.SHIFTER == removeType)
-                    {
-                        m_CountShifter--;
-                        if (Name == m_ActiveDeviceShifter.Name)
+                        if (EfsdDevice.TYPE.SHIFTER == removeType)
                         {
-                            m_ActiveDeviceShifter = null;
-                            for (int i = 0; i < m_DeviceControlList.Count; i++)
+                            m_CountShifter--;
+                            if (Name == m_ActiveDeviceShifter.Name)
                             {
-                                if (EfsdDevice.TYPE.SHIFTER == m_DeviceControlList[i].Type)
+                                m_ActiveDeviceShifter = null;
+                                for (int i = 0; i < m_DeviceControlList.Count; i++)
                                 {
-                                    m_ActiveDeviceShifter = m_DeviceControlList[i];
-                                    break;
+                                    if (EfsdDevice.TYPE.SHIFTER == m_DeviceControlList[i].Type)
+                                    {
+                                        m_ActiveDeviceShifter = m_DeviceControlList[i];
+                                        break;
+                                    }
                                 }
                             }
                         }
-                    }
-                    if (EfsdDevice.TYPE.HANDBRAKE == removeType)
-                    {
-                        m_CountHandbrake--;
-                        if (Name == m_ActiveDeviceHandbrake.Name)
+                        if (EfsdDevice.TYPE.HANDBRAKE == removeType)
                         {
-                            m_ActiveDeviceHandbrake = null;
-                            for (int i = 0; i < m_DeviceControlList.Count; i++)
+                            m_CountHandbrake--;
+                            if (Name == m_ActiveDeviceHandbrake.Name)
                             {
-                                if (EfsdDevice.TYPE.HANDBRAKE == m_DeviceControlList[i].Type)
+                                m_ActiveDeviceHandbrake = null;
+                                for (int i = 0; i < m_DeviceControlList.Count; i++)
                                 {
-                                    m_ActiveDeviceHandbrake = m_DeviceControlList[i];
-                                    break;
+                                    if (EfsdDevice.TYPE.HANDBRAKE == m_DeviceControlList[i].Type)
+                                    {
+                                        m_ActiveDeviceHandbrake = m_DeviceControlList[i];
+                                        break;
+                                    }
                                 }
                             }
                         }
-                    }
 
-                    break;
+                        break;
+                    }
                 }
             }
             return retValue;
