@@ -266,6 +266,11 @@ namespace RalteDor
                     Properties.FWVersionBaseString = Properties.FWVersionBase.Major.ToString();
                 }
             }
+            Marshal.FreeHGlobal(baseFW);
+            Marshal.FreeHGlobal(motorFW);
+            Marshal.FreeHGlobal(WQRFW);
+            Marshal.FreeHGlobal(steeringWheelFW);
+            Marshal.FreeHGlobal(wheelButtonFW);
 
             //Get the available options
             Properties.IsTuningMenuSupported = PrivateIsTuningMenuSupported();
@@ -768,8 +773,9 @@ namespace RalteDor
                 {
                     return false;
                 }
-                iReturnValue = (int)key.GetValue(ValueName);
+                object value = key.GetValue(ValueName);
                 key.Close();
+                iReturnValue = (int)value;
             }
             catch (Exception)
             {
