@@ -10,7 +10,7 @@ namespace RalteDor
     /// </summary>
     public static class WelmeniaJalnerioSdkLibAdaptor
     {
-        #region Strcut
+        #region Struct
 
         /// <summary>
         /// The codes are static fields rather than constants, so they cannot be used as switch case
@@ -574,22 +574,22 @@ namespace RalteDor
         /// static field, for as long as the native side may call it. Otherwise the garbage
         /// collector can reclaim it and the next callback crashes the process.
         /// </summary>
-        [UnmanagedFunctionPointer(System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
         public delegate void CallbackDeviceArrived(IntPtr Device, [MarshalAs(UnmanagedType.LPWStr)] string DeviceName, int Type);
 
-        [UnmanagedFunctionPointer(System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
         public delegate void CallbackDeviceRemoved([MarshalAs(UnmanagedType.LPWStr)] string DeviceName, int Type);
 
-        [System.Runtime.InteropServices.UnmanagedFunctionPointerAttribute(System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
         public delegate void CallbackTmDataChanged();
 
-        [System.Runtime.InteropServices.UnmanagedFunctionPointerAttribute(System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
         public delegate void CallbackItmPageSet(int PageIdx, bool IsFavoritePage);
 
-        [System.Runtime.InteropServices.UnmanagedFunctionPointerAttribute(System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
         public delegate void CallbackItmPageChanged(UInt16 DeviceId);
 
-        [System.Runtime.InteropServices.UnmanagedFunctionPointerAttribute(System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
         public delegate void CallbackAnalysisPageChanged();
         #endregion
 
