@@ -719,7 +719,7 @@ namespace RalteDor
 
         [DllImport(ENDORJALNERIOLIBADAPTOR, CallingConvention = CallingConvention.Cdecl)]
         [return: MarshalAsAttribute(UnmanagedType.I1)]
-        public static extern bool DevicePedalTypeGet(IntPtr DeviceWheel, ref Int16 DeviceWheelType);
+        public static extern bool DevicePedalTypeGet(IntPtr DevicePedal, ref Int16 DevicePedalType);
 
         /// <summary>
         /// The interface pointer is written to the ref parameter. The return value is an ERROR
@@ -936,7 +936,7 @@ namespace RalteDor
         /// return the value itself.
         /// </summary>
         [DllImport(ENDORJALNERIOLIBADAPTOR, CallingConvention = CallingConvention.Cdecl)]
-        public static extern int FullForceSetSampleRate(IntPtr FullForceInterface, Int32 SSampleRateHz);
+        public static extern int FullForceSetSampleRate(IntPtr FullForceInterface, Int32 SampleRateHz);
 
         [DllImport(ENDORJALNERIOLIBADAPTOR, CallingConvention = CallingConvention.Cdecl)]
         public static extern int FullForceGetSampleRate(IntPtr FullForceInterface);
@@ -1007,16 +1007,16 @@ namespace RalteDor
         /// value, not a FFB_EFFECT_TYPE value.
         /// </summary>
         [DllImport(ENDORJALNERIOLIBADAPTOR, CallingConvention = CallingConvention.Cdecl)]
-        public static extern int EffectForceFeedbackTransducerDownload(IntPtr    FfbTranducerInterface,
+        public static extern int EffectForceFeedbackTransducerDownload(IntPtr    FfbTransducerInterface,
                                                                                         uint    EffectId,
                                                                                         IntPtr    EffectInfo,
                                                                                         uint    Flag);
 
         [DllImport(ENDORJALNERIOLIBADAPTOR, CallingConvention = CallingConvention.Cdecl)]
-        public static extern int EffectForceFeedbackTransducerStart(IntPtr FfbTranducerInterface);
+        public static extern int EffectForceFeedbackTransducerStart(IntPtr FfbTransducerInterface);
 
         [DllImport(ENDORJALNERIOLIBADAPTOR, CallingConvention = CallingConvention.Cdecl)]
-        public static extern int EffectForceFeedbackTransducerStop(IntPtr FfbTranducerInterface);
+        public static extern int EffectForceFeedbackTransducerStop(IntPtr FfbTransducerInterface);
 
         /// <summary>
         /// Values passed to InterfaceDestroy. RESERVED_01 to RESERVED_03 and MAX are not returned
@@ -1089,18 +1089,17 @@ namespace RalteDor
         };
 
         /// <summary>
-        /// EffectInfo here is a WHEEL_TUNING_MENU_DATA buffer, despite the parameter name. Returns
-        /// an ERROR code.
+        /// TuningMenuData is a WHEEL_TUNING_MENU_DATA buffer. Returns an ERROR code.
         /// </summary>
         [DllImport(ENDORJALNERIOLIBADAPTOR, CallingConvention = CallingConvention.Cdecl)]
-        public static extern int TuningMenuDataSet(IntPtr TuningMenuInterface, IntPtr EffectInfo);
+        public static extern int TuningMenuDataSet(IntPtr TuningMenuInterface, IntPtr TuningMenuData);
 
         /// <summary>
         /// Fills a caller-owned buffer of the same 64-byte layout. GetRotaryAPMValue defaults to
         /// false at the call site.
         /// </summary>
         [DllImport(ENDORJALNERIOLIBADAPTOR, CallingConvention = CallingConvention.Cdecl)]
-        public static extern int TuningMenuDataGet(IntPtr TuningMenuInterface, IntPtr EffectInfo, bool GetRotaryAPMValue = false);
+        public static extern int TuningMenuDataGet(IntPtr TuningMenuInterface, IntPtr TuningMenuData, bool GetRotaryAPMValue = false);
 
         [DllImport(ENDORJALNERIOLIBADAPTOR, CallingConvention = CallingConvention.Cdecl)]
         [return: MarshalAs(UnmanagedType.I1)]
@@ -1151,17 +1150,17 @@ namespace RalteDor
 
         [DllImport(ENDORJALNERIOLIBADAPTOR, CallingConvention = CallingConvention.Cdecl)]
         [return: MarshalAs(UnmanagedType.I1)]
-        public static extern bool Led7SegmentStringSet([MarshalAs(UnmanagedType.LPWStr)] string DeviceName);
+        public static extern bool Led7SegmentStringSet([MarshalAs(UnmanagedType.LPWStr)] string Text);
 
         /// <summary>
         /// This overload and the digit-count getter take the interface explicitly, unlike the
         /// index-based setters that follow.
         /// </summary>
         [DllImport(ENDORJALNERIOLIBADAPTOR, CallingConvention = CallingConvention.Cdecl)]
-        public static extern bool Led7SegmentSetChar1(IntPtr Led7SegementInterface, [MarshalAs(UnmanagedType.LPWStr)] string Data);
+        public static extern bool Led7SegmentSetChar1(IntPtr Led7SegmentInterface, [MarshalAs(UnmanagedType.LPWStr)] string Data);
 
         [DllImport(ENDORJALNERIOLIBADAPTOR, CallingConvention = CallingConvention.Cdecl)]
-        public static extern bool Led7SegmentDigitSetOff(IntPtr Led7SegementInterface, Int32 Index);
+        public static extern bool Led7SegmentDigitSetOff(IntPtr Led7SegmentInterface, Int32 Index);
 
         [DllImport(ENDORJALNERIOLIBADAPTOR, CallingConvention = CallingConvention.Cdecl)]
         public static extern Int32 Led7SegmentGetDigitCount(IntPtr pDisplayInterface);
@@ -1392,20 +1391,20 @@ namespace RalteDor
         #region Led Buttons
 
         [DllImport(ENDORJALNERIOLIBADAPTOR, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 LedButtonGetCount(IntPtr LedLedButtonInterface);
+        public static extern Int32 LedButtonGetCount(IntPtr LedButtonInterface);
 
         [DllImport(ENDORJALNERIOLIBADAPTOR, CallingConvention = CallingConvention.Cdecl)]
         [return: MarshalAs(UnmanagedType.I1)]
-        public static extern bool LedButtonSetOn(IntPtr LedLedButtonInterface, Int32 LedIndex);
+        public static extern bool LedButtonSetOn(IntPtr LedButtonInterface, Int32 LedIndex);
 
         [DllImport(ENDORJALNERIOLIBADAPTOR, CallingConvention = CallingConvention.Cdecl)]
         [return: MarshalAs(UnmanagedType.I1)]
-        public static extern bool LedButtonSetOff(IntPtr LedLedButtonInterface, Int32 LedIndex);
+        public static extern bool LedButtonSetOff(IntPtr LedButtonInterface, Int32 LedIndex);
 
         
         [DllImport(ENDORJALNERIOLIBADAPTOR, CallingConvention = CallingConvention.Cdecl)]
         [return: MarshalAs(UnmanagedType.I1)]
-        public static extern bool LedButtonSetColor1(IntPtr LedLedButtonInterface, Int32 LedIndex, Int32 RedPercentage, Int32 GreenPercentage, Int32 BluePercentage);
+        public static extern bool LedButtonSetColor1(IntPtr LedButtonInterface, Int32 LedIndex, Int32 RedPercentage, Int32 GreenPercentage, Int32 BluePercentage);
 
         /// <summary>
         /// LedColor is a packed 0xRRGGBB value, and brightness is a percentage that defaults to
@@ -1413,7 +1412,7 @@ namespace RalteDor
         /// </summary>
         [DllImport(ENDORJALNERIOLIBADAPTOR, CallingConvention = CallingConvention.Cdecl)]
         [return: MarshalAs(UnmanagedType.I1)]
-        public static extern bool LedButtonSetColor2(IntPtr LedLedButtonInterface, Int32 LedIndex, Int32 LedColor, Int32 BrightnessPercentage = 100);
+        public static extern bool LedButtonSetColor2(IntPtr LedButtonInterface, Int32 LedIndex, Int32 LedColor, Int32 BrightnessPercentage = 100);
 
         /// <summary>
         /// The color and brightness setters change the live state. The Save calls are separate
@@ -1421,27 +1420,27 @@ namespace RalteDor
         /// </summary>
         [DllImport(ENDORJALNERIOLIBADAPTOR, CallingConvention = CallingConvention.Cdecl)]
         [return: MarshalAs(UnmanagedType.I1)]
-        public static extern bool LedButtonColorSave(IntPtr LedLedButtonInterface);
+        public static extern bool LedButtonColorSave(IntPtr LedButtonInterface);
 
         [DllImport(ENDORJALNERIOLIBADAPTOR, CallingConvention = CallingConvention.Cdecl)]
         [return: MarshalAs(UnmanagedType.I1)]
-        public static extern bool LedButtonColorDefaultSave(IntPtr LedLedButtonInterface, bool Save);
+        public static extern bool LedButtonColorDefaultSave(IntPtr LedButtonInterface, bool Save);
 
         [DllImport(ENDORJALNERIOLIBADAPTOR, CallingConvention = CallingConvention.Cdecl)]
         [return: MarshalAs(UnmanagedType.I1)]
-        public static extern bool LedButtonRevLedModeEnable(IntPtr LedLedButtonInterface, bool Enabled);
+        public static extern bool LedButtonRevLedModeEnable(IntPtr LedButtonInterface, bool Enabled);
 
         [DllImport(ENDORJALNERIOLIBADAPTOR, CallingConvention = CallingConvention.Cdecl)]
         [return: MarshalAs(UnmanagedType.I1)]
-        public static extern bool LedButtonIsRevLedModeEnabled(IntPtr LedLedButtonInterface);
+        public static extern bool LedButtonIsRevLedModeEnabled(IntPtr LedButtonInterface);
 
         [DllImport(ENDORJALNERIOLIBADAPTOR, CallingConvention = CallingConvention.Cdecl)]
         [return: MarshalAs(UnmanagedType.I1)]
-        public static extern bool LedButtonSetBrightness(IntPtr LedLedButtonInterface, Int32 LedIndex, Int32 BrightnessPercentage = 100);
+        public static extern bool LedButtonSetBrightness(IntPtr LedButtonInterface, Int32 LedIndex, Int32 BrightnessPercentage = 100);
 
         [DllImport(ENDORJALNERIOLIBADAPTOR, CallingConvention = CallingConvention.Cdecl)]
         [return: MarshalAs(UnmanagedType.I1)]
-        public static extern bool LedButtonBrightnessSave(IntPtr LedLedButtonInterface);
+        public static extern bool LedButtonBrightnessSave(IntPtr LedButtonInterface);
 
         #endregion
 
@@ -1581,13 +1580,13 @@ namespace RalteDor
         /// Unlike the imports marked I1, the bool return here uses default marshalling.
         /// </summary>
         [DllImport(ENDORJALNERIOLIBADAPTOR, CallingConvention = CallingConvention.Cdecl)]
-        public static extern bool InterfaceWheelCommandBmeRefresh(IntPtr DeviceWheel);
+        public static extern bool InterfaceWheelCommandBmeRefresh(IntPtr WheelCmdInterface);
 
         [DllImport(ENDORJALNERIOLIBADAPTOR, CallingConvention = CallingConvention.Cdecl)]
-        public static extern int ClutchBitePointGet(IntPtr DeviceWheel);
+        public static extern int ClutchBitePointGet(IntPtr WheelCmdInterface);
 
         [DllImport(ENDORJALNERIOLIBADAPTOR, CallingConvention = CallingConvention.Cdecl)]
-        public static extern int ClutchBitePointSet(IntPtr DeviceWheel, int  Value);
+        public static extern int ClutchBitePointSet(IntPtr WheelCmdInterface, int  Value);
 
         #endregion
 
