@@ -125,30 +125,23 @@ namespace RalteDor
             return ret;
         }
 
-        /// <summary>
-        /// Compares against a raw type code rather than a STEERINGWHEEL_TYPE constant.
-        /// </summary>
         private bool IsBentleySteeringWheel(int SteeringWheelType)
         {
-            if (SteeringWheelType == 21)
+            if (SteeringWheelType == WelmeniaJalnerioSdkLibAdaptor.STEERINGWHEEL_TYPE.BENTLEY)
                 return true;
             return false;
         }
 
         private bool IsGTSWX(int SteeringWheelType)
         {
-            if (SteeringWheelType == 22)
+            if (SteeringWheelType == WelmeniaJalnerioSdkLibAdaptor.STEERINGWHEEL_TYPE.GTSWX)
                 return true;
             return false;
         }
 
-        /// <summary>
-        /// The module codes 1 and 2 used here and below must match BUTTON_MODULE_TYPE, because
-        /// other checks in this class use the named constants.
-        /// </summary>
         private bool IsPBMEConnected(int WheelButtonType)
         {
-            if (WheelButtonType == 1)
+            if (WheelButtonType == WelmeniaJalnerioSdkLibAdaptor.BUTTON_MODULE_TYPE.PBME)
                 return true;
             return false;
         }
@@ -156,7 +149,7 @@ namespace RalteDor
 
         private bool IsPBMRConnected(int WheelButtonType)
         {
-            if (WheelButtonType == 2)
+            if (WheelButtonType == WelmeniaJalnerioSdkLibAdaptor.BUTTON_MODULE_TYPE.PBMR)
                 return true;
             return false;
         }
@@ -298,14 +291,14 @@ namespace RalteDor
         }
 
         /// <summary>
-        /// Order sets precedence. Rim types 20 and 22 win over a rally module, and any other rim
-        /// without a rally module gets UNINITIALIZED.
+        /// Order sets precedence. The PSWBMW and GTSWX rims win over a rally module, and any other
+        /// rim without a rally module gets UNINITIALIZED.
         /// </summary>
         private short PrivateButtonLedTypeGet(short SteeringWheelType)
         {
-            if (SteeringWheelType == 20)
+            if (SteeringWheelType == WelmeniaJalnerioSdkLibAdaptor.STEERINGWHEEL_TYPE.PSWBMW)
                 return WelmeniaJalnerioSdkLibAdaptor.BUTTONLED_TYPE.PBMW;
-            if (SteeringWheelType == 22)
+            if (SteeringWheelType == WelmeniaJalnerioSdkLibAdaptor.STEERINGWHEEL_TYPE.GTSWX)
                 return WelmeniaJalnerioSdkLibAdaptor.BUTTONLED_TYPE.GTSWX;
 
             if (Properties.IsWheelRimButtonModuleRallyConnected)
@@ -327,12 +320,12 @@ namespace RalteDor
             }
             else if (WheelModuleType == WelmeniaJalnerioSdkLibAdaptor.BUTTON_MODULE_TYPE.PBME)
             {
-                SteeringWheelType = 21;
+                SteeringWheelType = WelmeniaJalnerioSdkLibAdaptor.STEERINGWHEEL_TYPE.BENTLEY;
                 return true;
             }
             else if (WheelModuleType == WelmeniaJalnerioSdkLibAdaptor.BUTTON_MODULE_TYPE.PBMR)
             {
-                SteeringWheelType = 23;
+                SteeringWheelType = WelmeniaJalnerioSdkLibAdaptor.STEERINGWHEEL_TYPE.CSSWPVGT;
                 return true;
             }
             return true;
