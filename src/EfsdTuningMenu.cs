@@ -68,7 +68,7 @@ namespace RalteDor
             tuningMenuData.BLI = Convert.ToByte(BLI);
             tuningMenuData.LIN = Convert.ToByte(LIN);
             // DEA is always written as zero, whatever was read before.
-            tuningMenuData.DEA = Convert.ToByte(0);
+            tuningMenuData.DEA = 0;
             tuningMenuData.DRI = Convert.ToSByte(DRI);
             tuningMenuData.FOR = Convert.ToByte(FOR);
             tuningMenuData.SPR = Convert.ToByte(SPR);
@@ -83,10 +83,9 @@ namespace RalteDor
             tuningMenuData.INT = Convert.ToByte(INT);
             tuningMenuData.NIN = Convert.ToByte(NIN);
 
-            IntPtr pTuningMenuData = IntPtr.Zero;
             // A separate temporary buffer is used for writing and is freed right after the call,
             // even when the call fails.
-            pTuningMenuData = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(WHEEL_TUNING_MENU_DATA)));
+            IntPtr pTuningMenuData = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(WHEEL_TUNING_MENU_DATA)));
             Marshal.StructureToPtr(tuningMenuData, pTuningMenuData, true);
 
             int ReturnValue = TuningMenuDataSet(m_DeviceWheel.TuningMenuInterface, pTuningMenuData);
@@ -219,11 +218,6 @@ namespace RalteDor
             {
                 return false;
             }
-
-            if (false == ReturnValue)
-            {
-                return false;
-            }
             return true;
         }
 
@@ -237,10 +231,6 @@ namespace RalteDor
 
             bool ReturnValue = TuningMenuUserSetupSet(m_DeviceWheel.TuningMenuInterface, Index);
             if (ReturnValue == false)
-            {
-                return false;
-            }
-            if (false == ReturnValue)
             {
                 return false;
             }
