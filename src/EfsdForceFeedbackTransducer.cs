@@ -35,7 +35,7 @@ namespace RalteDor
         /// <summary>
         /// Send an "Activate" command to the steering wheel.
         /// </summary>
-        /// <returns>ERROR.SUCCESS(0) if successful, otherwise ERROR.FFB_TRANSDUCER_INVALID(-4018) if not successful.</returns>
+        /// <returns>ERROR.SUCCESS(0) if successful, otherwise the ERROR code from FfbInterfaceCheck or the library.</returns>
         public int EffectStart()
         {
             // Every public effect call runs this check first, so a missing wheel or an unset
@@ -60,8 +60,8 @@ namespace RalteDor
         /// <summary>
         /// Send a "Deactivate" command to the steering wheel.
         /// </summary>
-        /// <param name="IntPtrEffectHandle">The pointer of the data structure for the effect handle..</param>
-        /// <returns>ERROR.SUCCESS(0) if successful, otherwise ERROR.FFB_TRANSDUCER_INVALID(-4018) if not successful.</returns>
+        /// <param name="IntPtrEffectHandle">The pointer of the data structure for the effect handle.</param>
+        /// <returns>ERROR.SUCCESS(0) if successful, otherwise the ERROR code from FfbInterfaceCheck or the library.</returns>
         public int EffectStop(IntPtr IntPtrEffectHandle)
         {
             int ReturnValue = FfbInterfaceCheck();
@@ -85,9 +85,9 @@ namespace RalteDor
         /// Send an effect to the steering wheel.
         /// </summary>
         /// <param name="EffectId">Effect ID.</param>
-        /// <param name="EffectInfo">Size of the stored effect.</param>
+        /// <param name="EffectInfo">Pointer to the FFB_TD_EFFECT to send.</param>
         /// <param name="Flag">ForceFeedbackFlag.</param>
-        /// <returns>ERROR.SUCCESS(0) if successful, otherwise ERROR.FFB_TRANSDUCER_INVALID(-4018) if not successful.</returns>
+        /// <returns>ERROR.SUCCESS(0) if successful, otherwise the ERROR code from FfbInterfaceCheck or the library.</returns>
         public int EffectDownload(uint EffectId, IntPtr EffectInfo, uint Flag)
         {
             int ReturnValue = FfbInterfaceCheck();
@@ -111,7 +111,7 @@ namespace RalteDor
         /// Send an effect clear command to the steering wheel.
         /// </summary>
         /// <param name="EffectHandle">Effect Handle to clear.</param>
-        /// <returns>ERROR.SUCCESS(0) if successful, otherwise ERROR.FFB_TRANSDUCER_INVALID(-4018) if not successful.</returns>
+        /// <returns>ERROR.SUCCESS(0) if successful, otherwise the ERROR code from FfbInterfaceCheck or the library.</returns>
         public int EffectDestroy(IntPtr EffectHandle)
         {
             int ReturnValue = FfbInterfaceCheck();
@@ -133,7 +133,7 @@ namespace RalteDor
         /// <summary>
         /// Check the initialization of the FFB Transducer interface.
         /// </summary>
-        /// <returns>ERROR.SUCCESS(0) if successful, otherwise ERROR.DEVICE_NOT_CONNECTED(-4012), ERROR.NOT_INITIALIZED(-4016) if not successful.</returns>
+        /// <returns>ERROR.SUCCESS(0) if successful, otherwise ERROR.DEVICE_NOT_CONNECTED(-4), ERROR.NOT_INITIALIZED(-2) if not successful.</returns>
         private int FfbInterfaceCheck()
         {
             // The wheel reference stays null until DeviceWheelSet runs, so calling an effect
